@@ -1,0 +1,6 @@
+namespace Pay
+{
+    public delegate void StartTrans();
+
+    public delegate void EndTrans();
+}
