@@ -155,10 +155,11 @@ namespace Pay
         public Result Run(long FID)
         {
             Result result = new Result();
+            Pay.NextPay.ApplicationClient client = null;
             try
             {
                 this.OrderID = FID.ToString();
-                Pay.NextPay.ApplicationClient client = new Pay.NextPay.ApplicationClient();
+                client = new Pay.NextPay.ApplicationClient();
                 Pay.NextPay.TokenGenerator request = new Pay.NextPay.TokenGenerator();
                 request.amount = this.Amount.ToString();
                 request.api_key = this.ApiKey;
@@ -200,12 +201,17 @@ namespace Pay
                 {
                     result.Code = 1;
                     result.Message = response.TokenGeneratorResult.message;
+                    client.Close();
                 }
             }
             catch (Exception exception)
             {
                 result.Code = 2;
                 result.Message = exception.Message;
+                if (client != null)
+                {
+                    client.Abort();
+                }
             }
             return result;
         }
@@ -217,10 +223,11 @@ namespace Pay
         public Result OkPay()
         {
             Result result = new Result();
+            Pay.NextPay.ApplicationClient client = null;
             try
             {
                 Pay.NextPay.PaymentVerification request = new Pay.NextPay.PaymentVerification();
-                Pay.NextPay.ApplicationClient client = new Pay.NextPay.ApplicationClient();
+                client = new Pay.NextPay.ApplicationClient();
                 request.api_key = this.ApiKey;
                 request.order_id = this.OrderID;
                 request.amount = this.Amount.ToString();
@@ -235,14 +242,18 @@ namespace Pay
                     // error" text.
                     result.Message = this.IsError(SoheilStar.ExtensionMethods.ToInt64(response.PaymentVerificationResult.code));
                 }
-                // The client is only closed when the call returns. If an exception is thrown, it
-                // is left for the catch block to deal with.
+                // The client is closed when the call returns. If an exception is thrown, the catch
+                // block aborts it.
                 client.Close();
             }
             catch (Exception exception)
             {
                 result.Code = 2;
                 result.Message = exception.Message;
+                if (client != null)
+                {
+                    client.Abort();
+                }
             }
             return result;
         }
