@@ -240,7 +240,7 @@ namespace Pay
                     result.Code = 1;
                     // A code that does not match any case in IsError yields the generic "unknown
                     // error" text.
-                    result.Message = this.IsError(SoheilStar.ExtensionMethods.ToInt64(response.PaymentVerificationResult.code));
+                    result.Message = this.IsError(response.PaymentVerificationResult.code.ToInt64());
                 }
                 // The client is closed when the call returns. If an exception is thrown, the catch
                 // block aborts it.
