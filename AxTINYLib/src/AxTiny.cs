@@ -43,7 +43,7 @@ namespace AxTINYLib
         
         internal void RaiseOnTinyDisconnect(object sender, System.EventArgs e)
         {
-            if ((this.TinyDisconnect != null))
+            if (this.TinyDisconnect != null)
             {
                 this.TinyDisconnect(sender, e);
             }
@@ -51,7 +51,7 @@ namespace AxTINYLib
         
         internal void RaiseOnTinyHIDDidconnect(object sender, System.EventArgs e)
         {
-            if ((this.TinyHIDDidconnect != null))
+            if (this.TinyHIDDidconnect != null)
             {
                 this.TinyHIDDidconnect(sender, e);
             }
